@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class FPSCounter : MonoBehaviour
+{
+    private float m_UpdateShowDeltaTime = (float)0.1;
+    private float m_LastUpdateShowTime;
+    private int m_FrameUpdate;
+    private int m_FPS;
+
+    private void Update()
+    {
+        m_FrameUpdate++;
+        if (Time.realtimeSinceStartup - m_LastUpdateShowTime >= m_UpdateShowDeltaTime)
+        {
+            m_FPS = (int)(m_FrameUpdate / (Time.realtimeSinceStartup - m_LastUpdateShowTime));
+            m_FrameUpdate = 0;
+            m_LastUpdateShowTime = Time.realtimeSinceStartup;
+        }
+    }
+    private void OnGUI()
+    {
+        GUILayout.BeginVertical();
+        GUIStyle style = new GUIStyle();
+        style.fontSize = 40;
+        style.normal.textColor = Color.green;
+        GUILayout.Label(m_FPS.ToString(), style);
+        GUILayout.EndVertical();
+    }
+}
