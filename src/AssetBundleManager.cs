@@ -8,6 +8,21 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public delegate void LoadFinishCallBack(UnityEngine.Object obj);
 
+/// <summary>
+/// 声明资源bundle文件
+/// </summary>
+public enum AssetBundleNames
+{
+    /// <summary>
+    /// Members take values 0 to 4 in declaration order, so inserting one shifts later values.
+    /// </summary>
+    gamedatas,
+    textures,
+    prefabs,
+    sounds,
+    others
+}
+
 public class AssetBundleManager : MonoBehaviour
 {
     #region Member

@@ -8,6 +8,8 @@ public class GameManager : MonoBehaviour
     public static int m_CoinNum;
     public static int m_GameTimes;
 
+    public enum GameMode { Happy, Match }
+
     private void Awake()
     {
         Instance = this;

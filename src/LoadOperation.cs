@@ -73,6 +73,11 @@ public partial class LoadAssetOperation:LoadAssetOperationBase
         return m_Request.progress;
     }
 
+    public override T GetAsset<T>()
+    {
+        return m_Request.asset as T;
+    }
+
     /// <summary>
     /// Once the request is done, every call runs the callback again, not only the first.
     /// </summary>

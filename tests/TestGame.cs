@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as example/ does, on a fresh stand-in world, and keeps the device lines it prints.
+/// </summary>
+public static class TestGame
+{
+    public static readonly List<string> Lines = new List<string>();
+
+    static TestGame()
+    {
+        StandInPlayer.Printed += line => Lines.Add(line);
+    }
+
+    /// <summary>
+    /// A new start: the world, the tables and the static counters are cleared, and the saves live in
+    /// dataDir (a new folder when null; pass an earlier start's folder to read its saves back).
+    /// Returns the save folder.
+    /// </summary>
+    public static string Start(string dataDir = null)
+    {
+        StandInPlayer.Reset();
+        GameDataManager.m_Dataes.Clear();
+        GameDataManager.m_SerializeDataes.Clear();
+        GameManager.m_GameTimes = 0;
+        Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Lines.Clear();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        StandInPlayer.Step(1);
+        return Application.persistentDataPath;
+    }
+
+    public static T Window<T>(WindowName name) where T : WindowBase
+    {
+        return WindowManager.Instance.GetWindow<T>(name);
+    }
+}
