@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -38,5 +39,19 @@ public static class TestGame
     public static T Window<T>(WindowName name) where T : WindowBase
     {
         return WindowManager.Instance.GetWindow<T>(name);
+    }
+
+    /// <summary>The text of the active object at the path end: its Text, else its InputField.</summary>
+    public static string Text(string path)
+    {
+        GameObject go = StandInPlayer.Find(path);
+        Text text = go.GetComponent<Text>();
+        return text != null ? text.text : go.GetComponent<InputField>().text;
+    }
+
+    /// <summary>A setting saved in the game's global save file ("" when none).</summary>
+    public static string Saved(string key)
+    {
+        return GameDataManager.GetSerializeData(AppConst.GameGlobalFile, key);
     }
 }

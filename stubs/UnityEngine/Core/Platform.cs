@@ -138,7 +138,7 @@ public sealed class AudioSource : Behaviour
 
     private void Announce(AudioClip sound, float volumeScale)
     {
-        float effective = mute ? 0 : Mathf.Clamp01(volume) * volumeScale;
+        float effective = mute ? 0 : Mathf.Clamp01(volume * volumeScale);
         StandInPlayer.Print("[sound] " + sound.name + " " + effective.ToString("0.##", CultureInfo.InvariantCulture));
     }
 }

@@ -171,7 +171,8 @@ public static partial class StandInPlayer
 
     private static bool Alive(MonoBehaviour b) => !b.m_Destroyed && b.m_GameObject.activeInHierarchy;
 
-    // The active scene object whose path ends with `path` (names compared without "(Clone)").
+    // The active scene object whose path ends with `path` (names compared without "(Clone)"); "Name#N" is the
+    // N-th (from 0) of the siblings so named, e.g. one of the skin window's faces.
     public static GameObject Find(string path)
     {
         string[] parts = path.Trim('/').Split('/');
@@ -182,13 +183,17 @@ public static partial class StandInPlayer
     {
         for (int i = parts.Length - 1; i >= 0; i--, t = t.m_Parent)
         {
-            if (t == null || t.m_GameObject.name.Replace("(Clone)", "") != parts[i])
+            string[] part = parts[i].Split('#');
+            if (t == null || PlainName(t) != part[0]
+                || part.Length > 1 && (t.m_Parent == null || t.m_Parent.m_Children.FindAll(c => PlainName(c) == part[0]).IndexOf(t).ToString() != part[1]))
             {
                 return false;
             }
         }
         return true;
     }
+
+    private static string PlainName(Transform t) => t.m_GameObject.name.Replace("(Clone)", "");
 
     public static void Reset()
     {
