@@ -27,14 +27,14 @@ public class SkinTests
         Assert.Equal(five, skins.m_Colors[0].color);
         Assert.False(Face(0).m_Lock.enabled);
         Assert.True(Face(7).m_Lock.enabled);
-        Face(7).m_Button.onClick.Invoke();
+        StandInPlayer.Click("Faces/BallSkin#7");
         Assert.False(Face(7).m_Lock.enabled);
         Assert.Equal("Coins: 2000", TestGame.Text("CoinText"));
         Assert.Equal("2000", TestGame.Saved(AppConst.KeyPlayerCoins));
         Assert.Equal("0;7", TestGame.Saved(AppConst.KeyUnlockFace));
         Assert.Equal("7", TestGame.Saved(AppConst.KeyPlayerFaceIndex));
         Assert.Equal("Face7", skins.m_Face.sprite.name);
-        Face(0).m_Button.onClick.Invoke();
+        StandInPlayer.Click("Faces/BallSkin#0");
         Assert.Equal("0", TestGame.Saved(AppConst.KeyPlayerFaceIndex));
         Assert.False(skins.m_Face.enabled);
         StandInPlayer.Click("TabTrail");
@@ -58,7 +58,7 @@ public class SkinTests
     {
         TestGame.Start();
         OpenSkins();
-        Face(7).m_Button.onClick.Invoke();
+        StandInPlayer.Click("Faces/BallSkin#7");
         Assert.Equal("Unlocking needs 10000 coins", TestGame.Text("FloatText"));
         Assert.True(Face(7).m_Lock.enabled);
         Assert.Equal(5000, GameManager.m_CoinNum);
