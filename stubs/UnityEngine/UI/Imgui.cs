@@ -31,12 +31,10 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text;
-        public string tooltip;
 
-        public GUIContent(string text, string tooltip = "")
+        public GUIContent(string text, string tooltip)
         {
             this.text = text;
-            this.tooltip = tooltip;
         }
     }
 
