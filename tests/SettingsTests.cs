@@ -1,14 +1,9 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Jobs 2 to 4: the name, the three toggle rows with their slides, and the music, sound and vibration switches.
 public class SettingsTests
 {
-    static bool On(string path) => StandInPlayer.Find(path).GetComponent<Toggle>().isOn;
-
-    static bool Shown(string path) => StandInPlayer.Find(path).GetComponent<Image>().enabled;
-
     [Fact]
     public void TypingANameSavesItAndAnEmptyNamePutsTheSavedOneBack()
     {
@@ -27,7 +22,7 @@ public class SettingsTests
         StandInPlayer.Click("Color3");
         StandInPlayer.Click("Count6");
         StandInPlayer.Click("Time180");
-        Assert.False(On("Color0") || On("Count2") || On("Time90"));
+        Assert.False(TestGame.On("Color0") || TestGame.On("Count2") || TestGame.On("Time90"));
         Assert.Equal("3", TestGame.Saved(AppConst.KeyPlayerColorIndex));
         Assert.Equal("2", TestGame.Saved(AppConst.KeyPlayerCountIndex));
         Assert.Equal("1", TestGame.Saved(AppConst.KeyHappyTimeIndex));
@@ -70,7 +65,7 @@ public class SettingsTests
         StandInPlayer.Click("BtnSound");
         TestGame.Lines.Clear();
         StandInPlayer.Click("BtnShake");
-        Assert.True(Shown("BtnMusic/Off") && Shown("BtnSound/Off") && Shown("BtnShake/Off"));
+        Assert.True(TestGame.Shown("BtnMusic/Off") && TestGame.Shown("BtnSound/Off") && TestGame.Shown("BtnShake/Off"));
         Assert.Equal(0, SoundManager.Instance.m_ASBGM.volume);
         Assert.Equal("0", TestGame.Saved(AppConst.KeySoundBGM));
         Assert.Equal("0", TestGame.Saved(AppConst.KeySoundEffect));
@@ -81,7 +76,7 @@ public class SettingsTests
         Assert.Contains("[android] com.talletra.unitytool.UnityTool.Shake()", TestGame.Lines);
         StandInPlayer.Click("BtnMusic");
         StandInPlayer.Click("BtnSound");
-        Assert.False(Shown("BtnMusic/Off") || Shown("BtnSound/Off") || Shown("BtnShake/Off"));
+        Assert.False(TestGame.Shown("BtnMusic/Off") || TestGame.Shown("BtnSound/Off") || TestGame.Shown("BtnShake/Off"));
         Assert.Equal(1, SoundManager.Instance.m_ASBGM.volume);
         Assert.Equal("[sound] effect_click 1", TestGame.Lines[^1]);
     }

@@ -6,10 +6,6 @@ using Xunit;
 // Job 1 (the start, and a second start reading back what the first saved) and job 11 (more games).
 public class StartTests
 {
-    static bool On(string path) => StandInPlayer.Find(path).GetComponent<Toggle>().isOn;
-
-    static bool Shown(string path) => StandInPlayer.Find(path).GetComponent<Image>().enabled;
-
     [Fact]
     public void StartLoadsTheBundlesOpensTheStartWindowAndPlaysTheMusic()
     {
@@ -21,8 +17,8 @@ public class StartTests
         Assert.Equal("Your Name", TestGame.Text("NameInput"));
         Transform title = StandInPlayer.Find("Title").transform;
         Assert.Equal("Emoji Balls", string.Concat(Enumerable.Range(0, title.childCount).Select(i => title.GetChild(i).GetComponent<Text>().text)));
-        Assert.True(On("Color0") && On("Count2") && On("Time90"));
-        Assert.False(Shown("BtnMusic/Off") || Shown("BtnSound/Off") || Shown("BtnShake/Off"));
+        Assert.True(TestGame.On("Color0") && TestGame.On("Count2") && TestGame.On("Time90"));
+        Assert.False(TestGame.Shown("BtnMusic/Off") || TestGame.Shown("BtnSound/Off") || TestGame.Shown("BtnShake/Off"));
         // The restore and language buttons are hidden on Android.
         Assert.Null(StandInPlayer.Find("BtnRestore"));
         Assert.Null(StandInPlayer.Find("BtnLanguage"));
@@ -41,9 +37,9 @@ public class StartTests
         }
         TestGame.Start(dir);
         Assert.Equal("Zed", TestGame.Text("NameInput"));
-        Assert.True(On("Color3") && On("Count6") && On("Time180"));
-        Assert.False(On("Color0") || On("Count2") || On("Time90"));
-        Assert.True(Shown("BtnMusic/Off") && Shown("BtnSound/Off") && Shown("BtnShake/Off"));
+        Assert.True(TestGame.On("Color3") && TestGame.On("Count6") && TestGame.On("Time180"));
+        Assert.False(TestGame.On("Color0") || TestGame.On("Count2") || TestGame.On("Time90"));
+        Assert.True(TestGame.Shown("BtnMusic/Off") && TestGame.Shown("BtnSound/Off") && TestGame.Shown("BtnShake/Off"));
         Assert.Equal(0, SoundManager.Instance.m_ASEffect.volume);
         Assert.Contains("[sound] bgm_game 0", TestGame.Lines);
         Assert.False(GameManager.m_IsShake);

@@ -49,6 +49,18 @@ public static class TestGame
         return text != null ? text.text : go.GetComponent<InputField>().text;
     }
 
+    /// <summary>Whether the Toggle at the path end is on.</summary>
+    public static bool On(string path)
+    {
+        return StandInPlayer.Find(path).GetComponent<Toggle>().isOn;
+    }
+
+    /// <summary>Whether the Image at the path end is enabled.</summary>
+    public static bool Shown(string path)
+    {
+        return StandInPlayer.Find(path).GetComponent<Image>().enabled;
+    }
+
     /// <summary>A setting saved in the game's global save file ("" when none).</summary>
     public static string Saved(string key)
     {
