@@ -6,13 +6,11 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
     }
 
     public static class Physics2D
     {
-        // Every enabled collider, triggers included, that the endless ray crosses or starts inside, nearest first.
+        // Every enabled collider, triggers included, that the endless ray crosses or starts inside.
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
         {
             Vector2 d = direction.normalized;
@@ -35,10 +33,9 @@ namespace UnityEngine
                 }
                 if (c.enabled && enter <= leave)
                 {
-                    hits.Add(new RaycastHit2D { collider = c, point = origin + d * enter, distance = enter });
+                    hits.Add(new RaycastHit2D { collider = c });
                 }
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
 
