@@ -6,7 +6,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class PersistentCall
@@ -54,15 +53,9 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized]
-        private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent();
-            Array.ForEach(m_Calls.ToArray(), call => call(arg0));
         }
     }
 }

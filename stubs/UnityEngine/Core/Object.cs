@@ -71,10 +71,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_InScene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, true)
         {
         }
@@ -175,10 +171,9 @@ namespace UnityEngine
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject.m_Transform;
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+        public string tag => m_GameObject.tag;
         public override string name { get => m_GameObject == null ? "" : m_GameObject.name; set => m_GameObject.name = value; }
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
     }
 

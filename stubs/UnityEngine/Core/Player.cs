@@ -172,7 +172,7 @@ namespace UnityEngine
         private static bool Alive(MonoBehaviour b) => !b.m_Destroyed && b.m_GameObject.activeInHierarchy;
 
         // The active scene object whose path ends with `path` (names compared without "(Clone)"); "Name#N" is the
-        // N-th (from 0) of the siblings so named, e.g. one of the skin window's faces.
+        // N-th (from 0) of the active siblings so named, as `show` lists them, e.g. one of the skin window's faces.
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -185,7 +185,7 @@ namespace UnityEngine
             {
                 string[] part = parts[i].Split('#');
                 if (t == null || PlainName(t) != part[0]
-                    || part.Length > 1 && (t.m_Parent == null || t.m_Parent.m_Children.FindAll(c => PlainName(c) == part[0]).IndexOf(t).ToString() != part[1]))
+                    || part.Length > 1 && (t.m_Parent == null || t.m_Parent.m_Children.FindAll(c => PlainName(c) == part[0] && c.m_GameObject.activeSelf).IndexOf(t).ToString() != part[1]))
                 {
                     return false;
                 }

@@ -11,13 +11,13 @@ namespace UnityEngine
         internal Vector3 m_LocalScale = Vector3.one;
         internal Quaternion m_Rotation = Quaternion.identity;
 
-        public Transform parent { get => m_Parent; set => SetParent(value); }
+        public Transform parent => m_Parent;
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+        public Vector3 localPosition => m_LocalPosition;
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Quaternion rotation { get => m_Rotation; set => m_Rotation = value; }
-        public Vector3 eulerAngles { get => m_Rotation.eulerAngles; set => m_Rotation = Quaternion.Euler(value.x, value.y, value.z); }
+        public Vector3 eulerAngles => m_Rotation.eulerAngles;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public struct RaycastHit2D
     {
-        public Collider2D collider;
     }
 
     public static class Physics2D
@@ -33,7 +32,7 @@ namespace UnityEngine
                 }
                 if (c.enabled && enter <= leave)
                 {
-                    hits.Add(new RaycastHit2D { collider = c });
+                    hits.Add(new RaycastHit2D());
                 }
             }
             return hits.ToArray();

@@ -177,7 +177,7 @@ namespace UnityEngine
 
         private static PointerEventData PointerData(Vector2 delta)
         {
-            return new PointerEventData { position = Input.mousePosition, delta = delta };
+            return new PointerEventData { delta = delta };
         }
 
         private static void Describe(GameObject go, int depth, StringBuilder sb)
@@ -189,15 +189,18 @@ namespace UnityEngine
             RectTransform rect = go.transform as RectTransform;
             Vector2 pos = rect != null ? rect.anchoredPosition : (Vector2)go.transform.localPosition;
             sb.Append(' ', depth * 2).Append(go.name.Replace("(Clone)", "")).Append(" (").Append(Num(pos.x)).Append(", ").Append(Num(pos.y)).Append(')');
+            float turn = go.transform.rotation.eulerAngles.z;
+            sb.Append(turn == 0 ? "" : " turn " + Num(turn)).Append(go.transform.localScale.x == 1 ? "" : " scale " + Num(go.transform.localScale.x));
             foreach (Behaviour b in go.GetComponents<Behaviour>())
             {
                 if (b is Text text)
                 {
-                    sb.Append(" text \"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"').Append(text.enabled ? "" : " off").Append(Alpha(text));
+                    sb.Append(" text \"").Append((text.text ?? "").Replace("\n", "\\n")).Append('"').Append(text.enabled ? "" : " off").Append(Paint(text));
                 }
                 else if (b is Image image)
                 {
-                    sb.Append(" image ").Append(image.enabled ? "on" : "off").Append(image.sprite ? " sprite " + image.sprite.name : "").Append(Alpha(image));
+                    sb.Append(" image ").Append(image.enabled ? "on" : "off").Append(image.sprite ? " sprite " + image.sprite.name : "").Append(Paint(image))
+                        .Append(rect != null && rect.sizeDelta == Vector2.zero ? " size 0" : "");
                 }
                 else if (b is InputField field)
                 {
@@ -215,9 +218,11 @@ namespace UnityEngine
             }
         }
 
-        private static string Alpha(Graphic g)
+        // The colour when not white, then the alpha when not 1.
+        private static string Paint(Graphic g)
         {
-            return g.color.a == 1 ? "" : " alpha " + Num(g.color.a);
+            Color c = g.color;
+            return (c.r == 1 && c.g == 1 && c.b == 1 ? "" : " color " + Num(c.r) + "," + Num(c.g) + "," + Num(c.b)) + (c.a == 1 ? "" : " alpha " + Num(c.a));
         }
 
         private static string Num(float v)
