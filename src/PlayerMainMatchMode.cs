@@ -39,10 +39,9 @@ public class PlayerMainMatchMode : PlayerMatchMode, IBeginDragHandler, IDragHand
             m_Rotation -= eventData.delta.x;
         else
             m_Rotation += eventData.delta.y;
-        // Rounding up keeps the angle on whole degrees; for example 12.3 becomes 13, so small
-        // moves always nudge it at least one step.
-        m_Rotation = Mathf.CeilToInt(m_Rotation);
-        m_Window.m_ArrowTrans.rotation = Quaternion.Euler(0, 0, m_Rotation);
+        // The arrow shows the nearest whole degree; m_Rotation keeps the fractions, so slow moves
+        // add up the same in either direction.
+        m_Window.m_ArrowTrans.rotation = Quaternion.Euler(0, 0, Mathf.RoundToInt(m_Rotation));
 
     }
 

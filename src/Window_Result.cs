@@ -134,14 +134,14 @@ public class Window_Result : WindowBase
         //降序
         playerBases.Sort((x, y) =>
         {
-            // Comparer sorts ascending (the highest score ends last) and never returns 0, so ties
-            // have no fixed order.
-            if (x.m_Score >= y.m_Score)
+            // Comparer sorts ascending (the highest score ends last); equal scores keep seat order
+            // from the top, so a tie puts the lower player index, and so the local player, higher.
+            if (x.m_Score != y.m_Score)
             {
-                return 1;
+                return x.m_Score.CompareTo(y.m_Score);
             }
 
-            return -1;
+            return y.m_PlayerIndex.CompareTo(x.m_PlayerIndex);
         });
         for (int i = 0; i < playerBases.Count; i++)
         {

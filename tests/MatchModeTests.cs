@@ -63,6 +63,18 @@ public class MatchModeTests
                 (from, dir) = (w.m_BusyBalls[0].m_Trans, new Vector2(0, 1));
             }
             from.GetComponent<BallMatchMode>().OnPointerClick(null);
+            if (myShots == 1)
+            {
+                // A slow drag down: its fractional deltas add up clockwise; the arrow keeps whole degrees.
+                var me = StandInPlayer.Find("Player0").GetComponent<PlayerMainMatchMode>();
+                float z = w.m_ArrowTrans.rotation.eulerAngles.z;
+                me.OnBeginDrag(new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(0, -0.4f) });
+                for (int i = 0; i < 10; i++)
+                {
+                    me.OnDrag(new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(0, -0.4f) });
+                }
+                Assert.Equal(Quaternion.Euler(0, 0, Mathf.RoundToInt(z - 4)).eulerAngles.z, w.m_ArrowTrans.rotation.eulerAngles.z);
+            }
             float turn = Mathf.Atan2(dir.y, dir.x) * 180 / Mathf.PI - w.m_ArrowTrans.rotation.eulerAngles.z;
             StandInPlayer.Drag("Player0", 0, (float)Math.Round(((turn % 360) + 540) % 360 - 180));
             StandInPlayer.Click("BtnShot");
