@@ -44,20 +44,20 @@ public class UIRoot : MonoBehaviour
         m_RealScreenSize = new Vector2(Screen.width, Screen.height);
         CanvasScaler _canvasScaler = GetComponent<CanvasScaler>();
         float _height = m_RealScreenSize.y / _canvasScaler.referenceResolution.y;
-        float _weight = m_RealScreenSize.x / _canvasScaler.referenceResolution.x;
-        if (_height >= _weight)
+        float _width = m_RealScreenSize.x / _canvasScaler.referenceResolution.x;
+        if (_height >= _width)
         {
             _canvasScaler.matchWidthOrHeight = 0;
-            float _widthRatio = m_RealScreenSize.y / (_canvasScaler.referenceResolution.y * _weight);
-            m_FullScreenScale = new Vector2(1, _widthRatio);
-            m_FullScreenSize = new Vector2(_canvasScaler.referenceResolution.x, _widthRatio * _canvasScaler.referenceResolution.y);
+            float _heightRatio = m_RealScreenSize.y / (_canvasScaler.referenceResolution.y * _width);
+            m_FullScreenScale = new Vector2(1, _heightRatio);
+            m_FullScreenSize = new Vector2(_canvasScaler.referenceResolution.x, _heightRatio * _canvasScaler.referenceResolution.y);
         }
         else
         {
             _canvasScaler.matchWidthOrHeight = 1;
-            float _hightRatio = m_RealScreenSize.x / (_canvasScaler.referenceResolution.x * _height);
-            m_FullScreenScale = new Vector2(_hightRatio, 1);
-            m_FullScreenSize = new Vector2(_hightRatio * _canvasScaler.referenceResolution.x, _canvasScaler.referenceResolution.y);
+            float _widthRatio = m_RealScreenSize.x / (_canvasScaler.referenceResolution.x * _height);
+            m_FullScreenScale = new Vector2(_widthRatio, 1);
+            m_FullScreenSize = new Vector2(_widthRatio * _canvasScaler.referenceResolution.x, _canvasScaler.referenceResolution.y);
         }
     }
 
