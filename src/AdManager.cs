@@ -27,7 +27,7 @@ public class AdManager : MonoBehaviour
     private RewardBasedVideoAd m_RewardVideo;
     private InterstitialAd m_InterVideo;
     private BannerView m_BannerMed;
-    bool m_MintergralInterLoaded;
+    bool m_MintegralInterLoaded;
     int m_BannerMedDelayTime = 3;
     int m_RewardVideoDelayTime = 3;
     int m_InterVideoDelayTime = 3;
@@ -204,7 +204,7 @@ public class AdManager : MonoBehaviour
             Advertisement.Show(AppConst.UnityInterPlaceId, option);
         }
         else
-        if (m_MintergralInterLoaded && LanguageManager.Instance.GetNowLanguage() == 1)
+        if (m_MintegralInterLoaded && LanguageManager.Instance.GetNowLanguage() == 1)
             Mintegral.showInterstitialVideoAd(AppConst.IntergraInterID[0]);
         else return;
 
@@ -377,11 +377,11 @@ public class AdManager : MonoBehaviour
 
     void onInterstitialVideoLoadedEvent(string adUnitId)
     {
-        m_MintergralInterLoaded = true;
+        m_MintegralInterLoaded = true;
     }
 
     void onInterstitialVideoFailedEvent(string errorMsg)
     {
-        m_MintergralInterLoaded = false;
+        m_MintegralInterLoaded = false;
     }
 }

@@ -29,17 +29,17 @@ public class WindowManager : MonoBehaviour
     /// 打开一个窗口
     /// </summary>
     /// <typeparam name="T">窗口类型</typeparam>
-    /// <param name="widnowName">窗口名称</param>
-    public T OpenWindow<T>(WindowName widnowName) where T : WindowBase
+    /// <param name="windowName">窗口名称</param>
+    public T OpenWindow<T>(WindowName windowName) where T : WindowBase
     {
         WindowBase _window;
-        if (!m_WindowDic.TryGetValue(widnowName, out _window))
+        if (!m_WindowDic.TryGetValue(windowName, out _window))
         {
-            GameObject _windowPrefab = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, widnowName.ToString());
+            GameObject _windowPrefab = AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, windowName.ToString());
             _window = GameObject.Instantiate(_windowPrefab).GetComponent<WindowBase>();
             _window.transform.SetParent(UIRoot.Instance.m_WindowPanels[0], false);
-            m_WindowDic.Add(widnowName, _window);
-            _window.Init(widnowName);
+            m_WindowDic.Add(windowName, _window);
+            _window.Init(windowName);
         }
         _window.OnOpen();
         return (T)_window;

@@ -35,7 +35,7 @@ public class Window_HappyMode : WindowBase {
 	public RectTransform m_CollisionParent;
 	public RectTransform m_ScoreParent;
 
-	private bool m_Invisiable;
+	private bool m_Invisible;
 
 
 
@@ -55,15 +55,15 @@ public class Window_HappyMode : WindowBase {
 		m_ShotStartPos[4] = m_Players[4].GetComponent<RectTransform>().anchoredPosition;
 
 		// A missing setting defaults to "True", so labels start visible on first run.
-		bool tackbool = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisiaable, true.ToString()).ToBool();
-		if (tackbool) {
-			m_Invisiable = false;
+		bool textVisible = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisiaable, true.ToString()).ToBool();
+		if (textVisible) {
+			m_Invisible = false;
 			m_EyeCloseImage.color = Color.clear;
 			// The prefab's label state is changed as well, so balls instantiated later by GetBall
 			// inherit the current visibility.
 			m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = true;
 		} else {
-			m_Invisiable = true;
+			m_Invisible = true;
 			m_EyeCloseImage.color = Color.white;
 			m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = false;
 		}
@@ -261,8 +261,8 @@ public class Window_HappyMode : WindowBase {
 
 	public void Btn_EyeClick() {
 		SoundManager.Instance.PlayEffect(SoundName.effect_click, 1);
-		if (m_Invisiable) {
-			m_Invisiable = false;
+		if (m_Invisible) {
+			m_Invisible = false;
 			for (int i = 0; i < m_BusyBalls.Count; i++) m_BusyBalls[i].m_Text.enabled = true;
 			// Pooled balls are updated too, so a reused ball shows the current label state.
 			foreach (var item in m_RestBalls) {
@@ -272,7 +272,7 @@ public class Window_HappyMode : WindowBase {
 			m_EyeCloseImage.color = Color.clear;
 			GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisiaable, true.ToString());
 		} else {
-			m_Invisiable = true;
+			m_Invisible = true;
 			for (int i = 0; i < m_BusyBalls.Count; i++) m_BusyBalls[i].m_Text.enabled = false;
 			foreach (var item in m_RestBalls) {
 				item.m_Text.enabled = false;

@@ -24,7 +24,7 @@ public class Window_MatchMode : WindowBase
     public PlayerMatchMode[] m_NowPlayers { get; private set; }
     private float m_WaitTime;
     public Color[] m_BallColors { get; private set; }
-    private bool m_Invisiable;
+    private bool m_Invisible;
     public Vector2[] m_ShotStartPos { get; private set; }
     public bool m_GameFinish { get; private set; }
     public int m_PlayTurnIndex { get; private set; }
@@ -64,13 +64,13 @@ public class Window_MatchMode : WindowBase
         // too so newly created balls match.
         if (GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisiaable, true.ToString()).ToBool())
         {
-            m_Invisiable = false;
+            m_Invisible = false;
             m_EyeCloseImage.color = Color.clear;
             m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = true;
         }
         else
         {
-            m_Invisiable = true;
+            m_Invisible = true;
             m_EyeCloseImage.color = Color.white;
             m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = false;
         }
@@ -468,9 +468,9 @@ public class Window_MatchMode : WindowBase
         SoundManager.Instance.PlayEffect(SoundName.effect_click);
         // Text is switched on pooled and busy balls and on the prefab, so every ball, old or new,
         // follows the saved setting.
-        if (m_Invisiable)
+        if (m_Invisible)
         {
-            m_Invisiable = false;
+            m_Invisible = false;
             for (int i = 0; i < m_BusyBalls.Count; i++)
             {
                 m_BusyBalls[i].m_Text.enabled = true;
@@ -485,7 +485,7 @@ public class Window_MatchMode : WindowBase
         }
         else
         {
-            m_Invisiable = true;
+            m_Invisible = true;
             for (int i = 0; i < m_BusyBalls.Count; i++)
             {
                 m_BusyBalls[i].m_Text.enabled = false;

@@ -34,7 +34,7 @@ public class Window_Result : WindowBase
         // not auto-killed so each opening can restart them.
         m_ResultTweeners = new Sequence[2] { DOTween.Sequence().SetAutoKill(false).Pause(), DOTween.Sequence().SetAutoKill(false).Pause() };
 
-        string[] m_ResultLanguages = new string[2] { LanguageManager.Instance.GetLanguage(LanguageID.TxtVictory), LanguageManager.Instance.GetLanguage(LanguageID.TxtLose) };
+        string[] resultLanguages = new string[2] { LanguageManager.Instance.GetLanguage(LanguageID.TxtVictory), LanguageManager.Instance.GetLanguage(LanguageID.TxtLose) };
         // Throwaway Text used only to measure each banner word's full width; it is destroyed once
         // both parents are sized.
         RectTransform textTemp = Instantiate(m_ResultTextPrefab).GetComponent<RectTransform>();
@@ -42,18 +42,18 @@ public class Window_Result : WindowBase
         Text text = textTemp.GetComponent<Text>();
 
         float anchoredPosX = 0f;
-        for (int i = 0; i < m_ResultLanguages.Length; i++)
+        for (int i = 0; i < resultLanguages.Length; i++)
         {
-            text.text = m_ResultLanguages[i];
+            text.text = resultLanguages[i];
             // Each parent gets the width of its whole word, so the letters laid side by side below
             // fill it from x 0.
             m_ResultParent[i].sizeDelta = new Vector2(text.preferredWidth, m_ResultParent[i].sizeDelta.y);
-            for (int j = 0; j < m_ResultLanguages[i].Length; j++)
+            for (int j = 0; j < resultLanguages[i].Length; j++)
             {
                 RectTransform rectTransformTemp = Instantiate(m_ResultTextPrefab).GetComponent<RectTransform>();
                 rectTransformTemp.SetParent(m_ResultParent[i], false);
                 Text textTemp1 = rectTransformTemp.GetComponent<Text>();
-                textTemp1.text = m_ResultLanguages[i][j].ToString();
+                textTemp1.text = resultLanguages[i][j].ToString();
                 textTemp1.color = m_ResultColors[i];
                 rectTransformTemp.sizeDelta = new Vector2(textTemp1.preferredWidth, 0f);
                 // Letters sit next to each other: each one starts where the previous letter's

@@ -82,10 +82,10 @@ public class Window_Skin : WindowBase
         }
 
         int faceIndex = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyPlayerFaceIndex).ToInt();
-        RefereshFace(faceIndex);
+        RefreshFace(faceIndex);
     }
 
-    private void RefereshFace(int faceIndex)
+    private void RefreshFace(int faceIndex)
     {
         //右上角名字界面上的头像和眼睛也做一个切换
         if (faceIndex == 0)  //这是无表情,无表情的话存档为0
@@ -145,7 +145,7 @@ public class Window_Skin : WindowBase
                 GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyPlayerCoins, GameManager.m_CoinNum.ToString());
 
                 GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyPlayerFaceIndex, i.ToString());
-                RefereshFace(i);
+                RefreshFace(i);
 
                 m_FaceSkins[i].m_Lock.enabled = false;
 
@@ -162,7 +162,7 @@ public class Window_Skin : WindowBase
         }
         else   //直接切换
         {
-            RefereshFace(i);
+            RefreshFace(i);
             GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyPlayerFaceIndex, i.ToString());
         }
     }
