@@ -120,14 +120,14 @@ public class AdManager : MonoBehaviour
         MintegralManager.onInterstitialVideoShownFailedEvent += onInterstitialVideoShownFailedEvent;
         MintegralManager.onInterstitialVideoLoadedEvent += onInterstitialVideoLoadedEvent;
         MintegralManager.onInterstitialVideoFailedEvent += onInterstitialVideoFailedEvent;
-        string[] MIIds = AppConst.MintegraRewardID;
+        string[] MIIds = AppConst.MintegralRewardID;
         Mintegral.loadRewardedVideoPluginsForAdUnits(MIIds);
         // Only the first Mintegral reward unit is requested, and ShowRewardAd only checks that
         // one.
         Mintegral.requestRewardedVideo(MIIds[0]);
-        MTGInterstitialVideoInfo[] info = { new MTGInterstitialVideoInfo { adUnitId = AppConst.IntergraInterID[0] } };
+        MTGInterstitialVideoInfo[] info = { new MTGInterstitialVideoInfo { adUnitId = AppConst.MintegralInterID[0] } };
         Mintegral.loadInterstitialVideoPluginsForAdUnits(info);
-        Mintegral.requestInterstitialVideoAd(AppConst.IntergraInterID[0]);
+        Mintegral.requestInterstitialVideoAd(AppConst.MintegralInterID[0]);
 
     }
     /// <summary>
@@ -205,7 +205,7 @@ public class AdManager : MonoBehaviour
         }
         else
         if (m_MintegralInterLoaded && LanguageManager.Instance.GetNowLanguage() == 1)
-            Mintegral.showInterstitialVideoAd(AppConst.IntergraInterID[0]);
+            Mintegral.showInterstitialVideoAd(AppConst.MintegralInterID[0]);
         else return;
 
         // Game pauses and mutes while the ad plays; the matching close or result handler sets
@@ -229,8 +229,8 @@ public class AdManager : MonoBehaviour
             Advertisement.Show(AppConst.UnityRewardPlaceId, option);
         }
         else
-      if (Mintegral.isVideoReadyToPlay(AppConst.MintegraRewardID[0]) && LanguageManager.Instance.GetNowLanguage() == 1)
-            Mintegral.showRewardedVideo(AppConst.MintegraRewardID[0], "rewardid", "userId");
+      if (Mintegral.isVideoReadyToPlay(AppConst.MintegralRewardID[0]) && LanguageManager.Instance.GetNowLanguage() == 1)
+            Mintegral.showRewardedVideo(AppConst.MintegralRewardID[0], "rewardid", "userId");
         else
         {
             // No network has an ad ready, so a notice window opens and the callback is neither
@@ -367,7 +367,7 @@ public class AdManager : MonoBehaviour
         SoundManager.Instance.Mute(false);
         Time.timeScale = 1;
         // After a failed show the interstitial is requested again so a later ShowInter can use it.
-        Mintegral.requestInterstitialVideoAd(AppConst.IntergraInterID[0]);
+        Mintegral.requestInterstitialVideoAd(AppConst.MintegralInterID[0]);
     }
     void onInterstitialVideoDismissedEvent(string errorMsg)
     {

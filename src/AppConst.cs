@@ -29,8 +29,8 @@ public class AppConst : MonoBehaviour
     public static readonly string KeyLanguage = "Language";
     public static readonly string KeyWatchedAD = "WatchedAD";
     public static readonly string KeyUnlockFace = "UnlockFace";
-    public static readonly string KeyHappyTextVisiaable = "HappyVisiable";
-    public static readonly string KeyMatchTextVisiaable = "MatchVisiable";
+    public static readonly string KeyHappyTextVisible = "HappyVisiable";
+    public static readonly string KeyMatchTextVisible = "MatchVisiable";
     public static readonly string KeyAppraise = "Appraise";
     public static readonly string KeyWatchAdCount = "WatchAdCount";
     public static readonly string UnityRewardPlaceId = "rewardedVideo";
@@ -47,6 +47,6 @@ public class AppConst : MonoBehaviour
 
     public static readonly string MintegralID = "YOUR_MINTEGRAL_APP_ID";
     public static readonly string MintegralKey = "YOUR_MINTEGRAL_APP_KEY";
-    public static readonly string[] MintegraRewardID = new string[] { "YOUR_MINTEGRAL_REWARD_UNIT_ID" };
-    public static readonly string[] IntergraInterID = new string[] { "YOUR_MINTEGRAL_INTERSTITIAL_UNIT_ID" };
+    public static readonly string[] MintegralRewardID = new string[] { "YOUR_MINTEGRAL_REWARD_UNIT_ID" };
+    public static readonly string[] MintegralInterID = new string[] { "YOUR_MINTEGRAL_INTERSTITIAL_UNIT_ID" };
 }

@@ -45,14 +45,14 @@ public class AssetBundleManager : MonoBehaviour
         }
     }
 
-    public const string AssetBundlesFodlerName = "AssetBundles";
+    public const string AssetBundlesFolderName = "AssetBundles";
 
     // 资源包加载的路径
     private string m_LoadingAssetPath;
     /// <summary>
     /// True while any async bundle request is pending. Update moves finished ones out.
     /// </summary>
-    public bool IsLoadAseetBundle
+    public bool IsLoadAssetBundle
     {
         get
         {
@@ -121,7 +121,7 @@ public class AssetBundleManager : MonoBehaviour
     /// <returns></returns>
     public void Init()
     {
-        m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
+        m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFolderName);
         // Trailing slash lets bundle file names be appended directly, e.g.
         // StreamingAssets/AssetBundles/Android/ on Android.
         m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath , GetPlatformName()) + "/";

@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour
     }
     private System.Collections.IEnumerator WaitForLoadAllAssetBundles()
     {
-        while (AssetBundleManager.Instance.IsLoadAseetBundle)
+        while (AssetBundleManager.Instance.IsLoadAssetBundle)
         {
             // Checks once per frame until the asset bundle loader reports it is done.
             yield return 0;

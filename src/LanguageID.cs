@@ -26,6 +26,6 @@ public enum LanguageID
     TxtRestoreSuccess = 211,
     TxtRestoreFailed = 212,
     TxtSelectBall = 213,
-    txtUnclokLackCoin = 214,
+    TxtUnlockLackCoin = 214,
     TxtAppraise = 215,
 }

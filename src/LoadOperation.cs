@@ -24,25 +24,25 @@ public abstract class LoadOperationBase : IEnumerator
     {
         get
         {
-            return GetPrograss();
+            return GetProgress();
         }
     }
 
     /// <summary>
-    /// Keeps the enumerator running until IsDown reports done, so a yielding coroutine waits for
+    /// Keeps the enumerator running until IsDone reports done, so a yielding coroutine waits for
     /// the load.
     /// </summary>
     public virtual bool MoveNext()
     {
-        return !IsDown();
+        return !IsDone();
     }
 
     public virtual void Reset()
     {
     }
 
-    public abstract bool IsDown();
-    public abstract float GetPrograss();
+    public abstract bool IsDone();
+    public abstract float GetProgress();
 }
 
 public abstract class LoadAssetOperationBase: LoadOperationBase
@@ -68,7 +68,7 @@ public partial class LoadAssetOperation:LoadAssetOperationBase
         this.m_CallBack = callBack;
     }
 
-    public override float GetPrograss()
+    public override float GetProgress()
     {
         return m_Request.progress;
     }
@@ -81,7 +81,7 @@ public partial class LoadAssetOperation:LoadAssetOperationBase
     /// <summary>
     /// Once the request is done, every call runs the callback again, not only the first.
     /// </summary>
-    public override bool IsDown()
+    public override bool IsDone()
     {
         if (m_Request.isDone)
         {
@@ -111,12 +111,12 @@ public class LoadLevelOperation : LoadOperationBase
         this.m_Request = SceneManager.LoadSceneAsync(levelName, loadMode);
         this.m_CallBack = callBack;
     }
-    public override float GetPrograss()
+    public override float GetProgress()
     {
         return m_Request.progress;
     }
 
-    public override bool IsDown()
+    public override bool IsDone()
     {
         if (m_Request.isDone)
         {

@@ -55,7 +55,7 @@ public class Window_HappyMode : WindowBase {
 		m_ShotStartPos[4] = m_Players[4].GetComponent<RectTransform>().anchoredPosition;
 
 		// A missing setting defaults to "True", so labels start visible on first run.
-		bool textVisible = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisiaable, true.ToString()).ToBool();
+		bool textVisible = GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisible, true.ToString()).ToBool();
 		if (textVisible) {
 			m_Invisible = false;
 			m_EyeCloseImage.color = Color.clear;
@@ -270,7 +270,7 @@ public class Window_HappyMode : WindowBase {
 			}
 			m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = true;
 			m_EyeCloseImage.color = Color.clear;
-			GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisiaable, true.ToString());
+			GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisible, true.ToString());
 		} else {
 			m_Invisible = true;
 			for (int i = 0; i < m_BusyBalls.Count; i++) m_BusyBalls[i].m_Text.enabled = false;
@@ -279,7 +279,7 @@ public class Window_HappyMode : WindowBase {
 			}
 			m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = false;
 			m_EyeCloseImage.color = Color.white;
-			GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisiaable, false.ToString());
+			GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyHappyTextVisible, false.ToString());
 		}
 	}
 

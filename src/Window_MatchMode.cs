@@ -62,7 +62,7 @@ public class Window_MatchMode : WindowBase
         m_ShotTweener = m_ShotTrans.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutBounce).SetAutoKill(false).Pause();
         // Text visibility is saved as a bool string and defaults to visible; the prefab is changed
         // too so newly created balls match.
-        if (GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisiaable, true.ToString()).ToBool())
+        if (GameDataManager.GetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisible, true.ToString()).ToBool())
         {
             m_Invisible = false;
             m_EyeCloseImage.color = Color.clear;
@@ -481,7 +481,7 @@ public class Window_MatchMode : WindowBase
             }
             m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = true;
             m_EyeCloseImage.color = Color.clear;
-            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisiaable, true.ToString());
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisible, true.ToString());
         }
         else
         {
@@ -496,7 +496,7 @@ public class Window_MatchMode : WindowBase
             }
             m_BallPrefab.GetComponent<BallBase>().m_Text.enabled = false;
             m_EyeCloseImage.color = Color.white;
-            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisiaable, false.ToString());
+            GameDataManager.SetSerializeData(AppConst.GameGlobalFile, AppConst.KeyMatchTextVisible, false.ToString());
         }
     }
 }

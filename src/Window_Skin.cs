@@ -157,7 +157,7 @@ public class Window_Skin : WindowBase
             }
             else
             {
-                UIRoot.Instance.ShowFloat(LanguageManager.Instance.GetLanguage(LanguageID.txtUnclokLackCoin).Replace("[num]", AppConst.UnlockFaceCoin.ToString()));
+                UIRoot.Instance.ShowFloat(LanguageManager.Instance.GetLanguage(LanguageID.TxtUnlockLackCoin).Replace("[num]", AppConst.UnlockFaceCoin.ToString()));
             }
         }
         else   //直接切换

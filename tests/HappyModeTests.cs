@@ -39,7 +39,7 @@ public class HappyModeTests
         StandInPlayer.Click("BtnEye");
         Assert.All(w.m_BusyBalls, b => Assert.False(b.m_Text.enabled));
         Assert.Equal(1, w.m_EyeCloseImage.color.a);
-        Assert.Equal("False", TestGame.Saved(AppConst.KeyHappyTextVisiaable));
+        Assert.Equal("False", TestGame.Saved(AppConst.KeyHappyTextVisible));
         // 90 s from the start the whistle blows; the results open 3 s later.
         StandInPlayer.Step(85);
         Assert.False(w.m_GameFinish);

@@ -39,7 +39,7 @@ public class MatchModeTests
         Assert.Equal(11, w.m_BusyBalls.Count);
         StandInPlayer.Click("BtnEye");
         Assert.All(w.m_BusyBalls, b => Assert.False(b.m_Text.enabled));
-        Assert.Equal("False", TestGame.Saved(AppConst.KeyMatchTextVisiaable));
+        Assert.Equal("False", TestGame.Saved(AppConst.KeyMatchTextVisible));
         bool aiAimed = false;
         int myShots = 0;
         for (float t = 0; t < 300 && !StandInPlayer.Find("Window_Result"); t += 0.25f)
