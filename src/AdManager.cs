@@ -120,11 +120,10 @@ public class AdManager : MonoBehaviour
         MintegralManager.onInterstitialVideoShownFailedEvent += onInterstitialVideoShownFailedEvent;
         MintegralManager.onInterstitialVideoLoadedEvent += onInterstitialVideoLoadedEvent;
         MintegralManager.onInterstitialVideoFailedEvent += onInterstitialVideoFailedEvent;
-        string[] MIIds = AppConst.MintegralRewardID;
-        Mintegral.loadRewardedVideoPluginsForAdUnits(MIIds);
+        Mintegral.loadRewardedVideoPluginsForAdUnits(AppConst.MintegralRewardID);
         // Only the first Mintegral reward unit is requested, and ShowRewardAd only checks that
         // one.
-        Mintegral.requestRewardedVideo(MIIds[0]);
+        Mintegral.requestRewardedVideo(AppConst.MintegralRewardID[0]);
         MTGInterstitialVideoInfo[] info = { new MTGInterstitialVideoInfo { adUnitId = AppConst.MintegralInterID[0] } };
         Mintegral.loadInterstitialVideoPluginsForAdUnits(info);
         Mintegral.requestInterstitialVideoAd(AppConst.MintegralInterID[0]);

@@ -106,7 +106,7 @@ public class BallBase : MonoBehaviour
     }
     public void RefreshColor(Color color)
     {
-        m_Trail.startColor = m_Trail.startColor = m_BallColor.color = color;
+        m_Trail.startColor = m_BallColor.color = color;
         // The trail fades to fully transparent in the same hue.
         m_Trail.endColor = new Color(color.r, color.g, color.b, 0);
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FPSCounter : MonoBehaviour
 {
-    private float m_UpdateShowDeltaTime = (float)0.1;
+    private float m_UpdateShowDeltaTime = 0.1f;
     private float m_LastUpdateShowTime;
     private int m_FrameUpdate;
     private int m_FPS;
